@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AchievementSystem : ISystem
+{
+    public AchievementSystem()
+    {
+    }
+}

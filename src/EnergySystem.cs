@@ -1,0 +1,5 @@
+//体力
+public class EnergySystem : ISystem {
+	public EnergySystem() {
+	}
+}

@@ -1,0 +1,7 @@
+using DebugTool;
+using LitJson;
+
+public class JsonTool : ClassInstanceBase<JsonTool>
+{
+    
+}

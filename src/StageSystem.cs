@@ -1,0 +1,48 @@
+using System;
+using DebugTool;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+
+public class StageSystem : ISystem {
+
+	StageData stageData => UnityInstanceBase<GameFacade>.Instance.dataMng.stageData;
+	CapitalData capitalData => UnityInstanceBase<GameFacade>.Instance.dataMng.capitalData;
+	PlayerData playerData => UnityInstanceBase<GameFacade>.Instance.dataMng.playerData;
+    GradeSystem gradeSystem => UnityInstanceBase<GameFacade>.Instance.gameMng.gradeSystem;
+
+    public override void OnInit() {
+		base.OnInit();
+	}
+
+	public override void OnUpdate() {
+		base.OnUpdate();
+	}
+    //设置关卡通关数据
+    public void SetStagePassMsg(int stageNum,bool timeBool,bool countBool,bool hpBool,int userId=1001) {
+        int timePass = timeBool == true ? 1 : 0;
+        int hpPass = hpBool == true ? 1 : 0;
+        int killCountPass = countBool == true ? 1 : 0;
+        stageData.SetStagePassMsg(stageNum, timePass, killCountPass, hpPass);
+        StageAwardPlayer(ClassInstanceBase<MediaTool>.Instance.ID);       
+    }
+    //奖励玩家
+    private void StageAwardPlayer( int stageId) {
+        //查询奖励是否被领取
+        bool isAward = stageData.GetStageAwardId(stageId) == "1" ? true : false;
+        if (isAward) {
+            return;
+        }
+        StageModel stageModel = this.stageData.GetStageMsg(stageId);
+        string[] aard=stageModel.AwardGroup.Split('|');
+        foreach (var item in aard) {
+            string[]  itemArry= item.Split('-');
+            CapitalType capitalType = (CapitalType)int.Parse(itemArry[0]);
+            int num = int.Parse(itemArry[1]);
+            if (capitalType!= CapitalType.Exp) {
+                capitalData.SetPlayerCapital(true, capitalType, num);
+            }
+        }
+        this.stageData.SetStageAwardId(stageId,true);
+    }
+}
