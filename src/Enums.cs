@@ -270,7 +270,15 @@ public enum MusicType
     BeHurt,
     Die,
     GetEquip,
-    Eat
+    Eat,
+    Bgm01, //战斗背景音乐
+    Bgm02, //主界面背景音乐
+    StageWin, //关卡胜利
+    StageLose, //关卡失败
+    GetReward, //获得奖励
+    WeaponError, //弹夹已空
+    BigEquip, //大雪球发射
+    PlayerBurt //猪脚受伤
 }
 /// <summary>
 /// 物品类型
@@ -331,6 +339,9 @@ public enum RoleType
     MagCherry, //大樱桃
     ZbtHamburg, //黑森堡
     ZCombo, //双人组
+    Player, //猪脚
+    Tomato, //番茄
+    Cherry, //樱桃 (会召唤小樱桃)
 }
 /// <summary>
 /// Inner key of a fighter's kill tally: the attacker's current ball type is stored on each victim
@@ -340,5 +351,120 @@ public enum EquipType
 {
     Normal,
     Freeze,
-    Electric
+    Electric,
+    None, //无
+    Small, //小雪球
+    /// <summary>
+    /// 敌人的雪球; 任务里表示任意雪球
+    /// </summary>
+    Role,
+    Big, //大雪球武器
+    Bomb //炸弹武器
+}
+/// <summary>
+/// 场景类型, 与场景的编号一致
+/// </summary>
+public enum SceneType
+{
+    InitScene,
+    LoginScene,
+    MainScene,
+    BattleScene
+}
+/// <summary>
+/// 战斗类型
+/// </summary>
+public enum BattleType
+{
+    /// <summary>
+    /// 关卡
+    /// </summary>
+    Stage,
+    /// <summary>
+    /// 无尽模式
+    /// </summary>
+    EndLess,
+    /// <summary>
+    /// 淘汰关卡
+    /// </summary>
+    EliminateStage
+}
+/// <summary>
+/// 面板类型, 名字就是Prefabs/Panel下预制体的名字
+/// </summary>
+public enum PanelType
+{
+    LoginPanel,
+    MainPanel,
+    BattlePanel,
+    BagPanel,
+    StorePanel,
+    BuyPanel,
+    TaskPanel,
+    StagePanel,
+    SignPanel,
+    QuitPanel,
+    TipsPanel,
+    RewardPanel,
+    RelivePanel,
+    CastPanel
+}
+/// <summary>
+/// 货币类型, 配置表里用数字表示
+/// </summary>
+public enum CapitalType
+{
+    Gold, //金币
+    Diamond, //钻石
+    Coupon, //券
+    Start, //星星
+    Exp //经验
+}
+/// <summary>
+/// 任务类型
+/// </summary>
+public enum TaskType
+{
+    None,
+    Kill, //击杀
+    Stage, //通关
+    EndLess, //无尽模式
+    Login //登录
+}
+/// <summary>
+/// 补给箱类型
+/// </summary>
+public enum SupplyType
+{
+    Ball, //弹药
+    Hp, //血量
+    Def, //防御
+    Atk //攻击
+}
+/// <summary>
+/// 支付卡片类型
+/// </summary>
+public enum PayCardType
+{
+    CoinCard, //钻石卡
+    GiftCard //礼包
+}
+/// <summary>
+/// 提示面板确定按钮的行为
+/// </summary>
+public enum ActionType
+{
+    None,
+    ExitBattle, //离开战斗
+    OkBuy, //确认购买
+    NoBuy //不购买
+}
+/// <summary>
+/// 提示文字的颜色
+/// </summary>
+public enum ColorType
+{
+    White,
+    Pink,
+    Green
 }

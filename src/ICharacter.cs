@@ -146,9 +146,9 @@ public class ICharacter : MonoBehaviour
         // values. BeHurt lowers only CurrAttr.Hp and divides it by ConfigAttr.Hp to get the bar
         // fill.
         ConfigAttr = new ChaAttr("无称号", playerData.GetPlayerGrade(1001), capitalData.GetPlayerCapital(CapitalType.Gold), capitalData.GetPlayerCapital(CapitalType.Diamond), capitalData.GetPlayerCapital(CapitalType.Coupon), playerData.GetPlayerExp(1001)
-            , RoleModel.ID, RoleModel.RoleType, RoleModel.Name, RoleModel.Hp, RoleModel.PhyDef, RoleModel.MagicDef, RoleModel.PhyAtk, RoleModel.MagicAtk, RoleModel.AtkTimer, RoleModel.AtkRadius, RoleModel.MoveSpeed, RoleModel.Dec);
+            , RoleModel.ID, RoleModel.RoleType, RoleModel.Name, RoleModel.Hp, RoleModel.PhyAtk, RoleModel.MagicAtk, RoleModel.PhyDef, RoleModel.MagicDef, RoleModel.AtkTimer, RoleModel.AtkRadius, RoleModel.MoveSpeed, RoleModel.Dec);
         CurrAttr = new ChaAttr("无称号", playerData.GetPlayerGrade(1001), capitalData.GetPlayerCapital(CapitalType.Gold), capitalData.GetPlayerCapital(CapitalType.Diamond), capitalData.GetPlayerCapital(CapitalType.Coupon), playerData.GetPlayerExp(1001)
-            , RoleModel.ID, RoleModel.RoleType, RoleModel.Name, RoleModel.Hp, RoleModel.PhyDef, RoleModel.MagicDef, RoleModel.PhyAtk, RoleModel.MagicAtk, RoleModel.AtkTimer, RoleModel.AtkRadius, RoleModel.MoveSpeed, RoleModel.Dec);
+            , RoleModel.ID, RoleModel.RoleType, RoleModel.Name, RoleModel.Hp, RoleModel.PhyAtk, RoleModel.MagicAtk, RoleModel.PhyDef, RoleModel.MagicDef, RoleModel.AtkTimer, RoleModel.AtkRadius, RoleModel.MoveSpeed, RoleModel.Dec);
     }
     /// <summary>
     /// 初始化FSM状态机

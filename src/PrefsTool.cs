@@ -349,11 +349,11 @@ public class PrefsTool {
 
     /// <summary>
     /// Stores "1" when isAwardOver is true and "0" otherwise, as text under the per-user key
-    /// StageIsAward.
+    /// StageIsAward followed by the stage id.
     /// </summary>
     public static void SetStageAwardId(int stageId, bool isAwardOver, int userId = 1001) {
         int id = isAwardOver ? 1 : 0;
-        var awardKey = "User" + userId + "StageIsAward";
+        var awardKey = "User" + userId + "StageIsAward" + stageId;
         PlayerPrefs.SetString(awardKey, id + "");
     }
 
@@ -361,7 +361,7 @@ public class PrefsTool {
     /// Reads that flag as text, first writing "0" when it is absent.
     /// </summary>
     public static string GetStageAwardId(int stageId, int userId = 1001) {
-        var awardKey = "User" + userId + "StageIsAward";
+        var awardKey = "User" + userId + "StageIsAward" + stageId;
         if (!PlayerPrefs.HasKey(awardKey)) {
             PlayerPrefs.SetString(awardKey, "0");
         }
@@ -373,7 +373,7 @@ public class PrefsTool {
 
     #region 记录关卡
     /// <summary>
-    /// Resets stage records 1 through stageCount to "0|0|0" and sets the award flag to "0". It then
+    /// Resets stage records 1 through stageCount to "0|0|0" and sets each award flag to "0". It then
     /// deletes the pass counter so it restarts at 0.
     /// </summary>
     public static void StageClear(int userId = 1001) {
@@ -415,7 +415,7 @@ public class PrefsTool {
     }
 
     /// <summary>
-    /// Resets tasks 1 through taskCount, the task award flag, the task date and the id list. The
+    /// Resets tasks 1 through taskCount, their award flags, the task date and the id list. The
     /// getters then return the same values they would give before anything was stored.
     /// </summary>
     public static void TaskClear(int userId = 1001) {
@@ -467,16 +467,16 @@ public class PrefsTool {
     }
 
     /// <summary>
-    /// Stores "1" or "0" as text under the per-user key TaskIsAward.
+    /// Stores "1" or "0" as text under the per-user key TaskIsAward followed by the task id.
     /// </summary>
     public static void SetTaskAwardId(int taskId, bool isAwardOver, int userId = 1001) {
         int id = isAwardOver ? 1 : 0;
-        var taskKey = "User" + userId + "TaskIsAward";
+        var taskKey = "User" + userId + "TaskIsAward" + taskId;
         PlayerPrefs.SetString(taskKey, id + "");
     }
 
     public static string GetTaskAwardId(int taskId, int userId = 1001) {
-        var taskKey = "User" + userId + "TaskIsAward";
+        var taskKey = "User" + userId + "TaskIsAward" + taskId;
         if (!PlayerPrefs.HasKey(taskKey)) {
             PlayerPrefs.SetString(taskKey, "0");
         }

@@ -5,7 +5,7 @@ public class Spell : FSMState
 {
     private Transform playerTran;
 
-    int splitIndex;
+    int splitIndex = 1;
     int splitCount = 3;
     private float spellTime;
     private float hspellTime;

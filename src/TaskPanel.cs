@@ -120,7 +120,7 @@ public class TaskPanel : BasePanel
         //运行检查任务装备的脚本
         taskSystem.CheckClear();
         //得到ids
-        int[] taskIds = taskData.GetTaskIds(TaskType.收集装备);        
+        int[] taskIds = taskData.GetTaskIds();        
 
         if (taskIds == null)
         {
