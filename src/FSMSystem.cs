@@ -25,20 +25,10 @@ public class FSMSystem
     {
         foreach (FSMState state in fsmStates)
         {
-            if (state == null)
-            {
-                continue;
-            }
-            if (states.Exists(s => s.ID == state.ID))
-            {
-                Debuger.LogError("FSMSystem: 状态" + state.ID + "已经添加过了");
-                continue;
-            }
             states.Add(state);
             if (currentState == null)
             {
                 currentState = state;
-                SetCharacterState(state.ID);
                 currentState.DoBeforeEntering();
             }
         }
@@ -64,7 +54,6 @@ public class FSMSystem
         lastState.DoAfterLeaving();
         nextState.lastID = lastState.ID;
         currentState = nextState;
-        SetCharacterState(id);
         currentState.DoBeforeEntering();
     }
 
@@ -79,13 +68,5 @@ public class FSMSystem
         }
         currentState.Reason(cha);
         currentState.Act(cha);
-    }
-
-    private void SetCharacterState(StateID id)
-    {
-        if (_character != null)
-        {
-            _character.currStateId = id;
-        }
     }
 }
