@@ -5,49 +5,4 @@
  */
 public class SplitCherry : ICharacter
 {
-
-    public override void OnInit()
-    {
-        base.OnInit();
-    }
-
-    public override void OnUpdate()
-    {
-        base.OnUpdate();
-    }
-
-    public override void OnRelease()
-    {
-        base.OnRelease();
-    }
-
-    public override void Born()
-    {
-        base.Born();
-    }
-
-    public override void Idle()
-    {
-        base.Idle();
-    }
-
-    public override void Move()
-    {
-        base.Move();
-    }
-
-    public override void Rote()
-    {
-        base.Rote();
-    }
-
-    public override void Atk()
-    {
-        base.Atk();
-    }
-
-    public override void Die()
-    {
-        base.Die();
-    }
 }
