@@ -45,5 +45,18 @@ public abstract class GameTest : IDisposable
 
 	protected int Capital(CapitalType type) => Game.dataMng.capitalData.GetPlayerCapital(type);
 
+	/// <summary>Yesterday's date as the game stores dates: a day that is over.</summary>
+	protected static string Yesterday => DateTime.Now.Date.AddDays(-1).ToString();
+
+	/// <summary>Whether the player's show lists a line ending with this path (and its text in quotes, when it has a Text).</summary>
+	protected static bool Shown(string pathAndText) => Engine.Show().Split('\n').Any(line => line.EndsWith("/" + pathAndText));
+
+	/// <summary>The names of the children of the active object at this path, in order.</summary>
+	protected static string[] Children(string path)
+	{
+		Transform parent = GameObject.Find(path).transform;
+		return Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).name).ToArray();
+	}
+
 	protected void NoExceptions() => Assert.DoesNotContain(Lines, line => line.StartsWith("[Exception]"));
 }

@@ -289,9 +289,20 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool mute;
         public float volume = 1f;
-        bool playing;
+        bool playing, muted;
+
+        /// <summary>Unmuting a looping source that is playing makes its clip heard again: it is announced.</summary>
+        public bool mute
+        {
+            get => muted;
+            set
+            {
+                bool heardAgain = muted && !value && playing && loop;
+                muted = value;
+                if (heardAgain) Announce(clip);
+            }
+        }
 
         public bool isPlaying => playing;
 
