@@ -280,16 +280,12 @@ namespace UnityEngine
 
         public AnimationClip GetClip(string name) => null;
         public void CrossFade(string animation) => playing = animation;
-        public bool Play(string animation) { playing = animation; return GetClip(animation) != null; }
-        public void Stop() => playing = null;
-        public bool IsPlaying(string name) => playing == name && GetClip(name) != null;
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         bool playing, muted;
 
         /// <summary>Unmuting a looping source that is playing makes its clip heard again: it is announced.</summary>
@@ -304,8 +300,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying => playing;
-
         public void Play()
         {
             playing = clip != null;
@@ -313,8 +307,6 @@ namespace UnityEngine
         }
 
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) => Announce(oneShot);
-        public void Stop() => playing = false;
-
         void Announce(AudioClip c)
         {
             if (c != null && !mute) Engine.Output?.Invoke("[Sound] " + c.name);
@@ -330,9 +322,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         bool playing;
-        public bool isPlaying => playing;
         public void Play() => playing = true;
-        public void Stop() => playing = false;
     }
 
     public class LineRenderer : Component
@@ -340,14 +330,8 @@ namespace UnityEngine
         Vector3[] positions = new Vector3[0];
         public bool useWorldSpace = true;
 
-        public int positionCount
-        {
-            get => positions.Length;
-            set { var a = new Vector3[value]; Array.Copy(positions, a, Math.Min(value, positions.Length)); positions = a; }
-        }
-        public void SetVertexCount(int count) => positionCount = count;
+        public void SetVertexCount(int count) { var a = new Vector3[count]; Array.Copy(positions, a, Math.Min(count, positions.Length)); positions = a; }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class Texture : Object
