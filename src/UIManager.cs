@@ -20,10 +20,14 @@ public class UIManager : IManager
 	/// </summary>
 	public Stack<BasePanel> _stackBasePanel;
 
-	public override void OnInit()
+	// GameFacade nulls both before a scene change; they are rebuilt empty on the next use.
+	private Dictionary<PanelType, BasePanel> DictBasePanel
 	{
-		_dictBasePanel = new Dictionary<PanelType, BasePanel>();
-		_stackBasePanel = new Stack<BasePanel>();
+		get { return _dictBasePanel ?? (_dictBasePanel = new Dictionary<PanelType, BasePanel>()); }
+	}
+	private Stack<BasePanel> StackBasePanel
+	{
+		get { return _stackBasePanel ?? (_stackBasePanel = new Stack<BasePanel>()); }
 	}
 
 	public override void OnRelease()
@@ -56,22 +60,14 @@ public class UIManager : IManager
 	/// </summary>
 	public BasePanel PushPanel(PanelType panelType)
 	{
-		if (_stackBasePanel == null)
+		if (StackBasePanel.Count > 0)
 		{
-			_stackBasePanel = new Stack<BasePanel>();
-		}
-		if (_stackBasePanel.Count > 0)
-		{
-			BasePanel topPanel = _stackBasePanel.Peek();
-			if (topPanel != null)
-			{
-				topPanel.OnPause();
-			}
+			StackBasePanel.Peek().OnPause();
 		}
 		BasePanel panel = GetOrCreatePanel(panelType);
 		panel.uiMng = this;
 		panel.OnEnter();
-		_stackBasePanel.Push(panel);
+		StackBasePanel.Push(panel);
 		return panel;
 	}
 
@@ -80,27 +76,14 @@ public class UIManager : IManager
 	/// </summary>
 	public void PopPanel()
 	{
-		if (_stackBasePanel == null)
-		{
-			_stackBasePanel = new Stack<BasePanel>();
-		}
-		if (_stackBasePanel.Count <= 0)
+		if (StackBasePanel.Count <= 0)
 		{
 			return;
 		}
-		BasePanel topPanel = _stackBasePanel.Pop();
-		if (topPanel != null)
+		StackBasePanel.Pop().OnExit();
+		if (StackBasePanel.Count > 0)
 		{
-			topPanel.OnExit();
-		}
-		if (_stackBasePanel.Count <= 0)
-		{
-			return;
-		}
-		BasePanel nextPanel = _stackBasePanel.Peek();
-		if (nextPanel != null)
-		{
-			nextPanel.OnResume();
+			StackBasePanel.Peek().OnResume();
 		}
 	}
 
@@ -109,13 +92,9 @@ public class UIManager : IManager
 	/// </summary>
 	public T GetPanel<T>(PanelType panelType) where T : BasePanel
 	{
-		if (_dictBasePanel == null)
-		{
-			_dictBasePanel = new Dictionary<PanelType, BasePanel>();
-		}
 		BasePanel panel;
 		// A panel destroyed with its scene compares equal to null and counts as missing.
-		if (_dictBasePanel.TryGetValue(panelType, out panel) && panel != null)
+		if (DictBasePanel.TryGetValue(panelType, out panel) && panel != null)
 		{
 			return panel as T;
 		}
@@ -136,7 +115,7 @@ public class UIManager : IManager
 		GameObject prefab = Resources.Load<GameObject>("Prefabs/Panel/" + panelType);
 		GameObject panelGo = GameObject.Instantiate(prefab, GameObject.Find("Canvas").transform);
 		panel = panelGo.GetComponent<BasePanel>();
-		_dictBasePanel[panelType] = panel;
+		DictBasePanel[panelType] = panel;
 		return panel;
 	}
 }
