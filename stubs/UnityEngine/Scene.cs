@@ -63,18 +63,23 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        static readonly Dictionary<string, string[]> files = new Dictionary<string, string[]>();   // the files of each path asked for
 
-        internal static void Clear() => cache.Clear();
+        internal static void Clear() { cache.Clear(); files.Clear(); }
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-            string dir = Path.GetDirectoryName(full), file = Path.GetFileName(full);
-            if (!Directory.Exists(dir)) return null;
-            foreach (string f in Directory.GetFiles(dir, file + ".*").Where(f => Path.GetFileNameWithoutExtension(f) == file).OrderBy(f => f))
+            string file = Path.GetFileName(path);
+            if (!files.TryGetValue(path, out string[] found))
+            {
+                string dir = Path.GetDirectoryName(Path.Combine(AppContext.BaseDirectory, "Resources", path));
+                files[path] = found = !Directory.Exists(dir) ? new string[0]
+                    : Directory.GetFiles(dir, file + ".*").Where(f => Path.GetFileNameWithoutExtension(f) == file).OrderBy(f => f).ToArray();
+            }
+            foreach (string f in found)
             {
                 if (!cache.TryGetValue(f, out Object asset) || asset == null)
                 {
