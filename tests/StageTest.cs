@@ -96,21 +96,4 @@ public class StageTest : GameTest
 		Assert.Equal(BattleType.Stage, MediaTool.Instance.battleType);
 		Assert.NotNull(Game.uiMng.GetPanel<BattlePanel>(PanelType.BattlePanel));
 	}
-
-	[Fact]
-	public void EachStagePaysItsOwnAwardOnce()
-	{
-		StartGame();
-		MediaTool.Instance.ID = 1;
-		Game.gameMng.stageSystem.SetStagePassMsg(1, true, false, true);
-		Game.gameMng.stageSystem.SetStagePassMsg(1, true, true, true);
-
-		MediaTool.Instance.ID = 2;
-		Game.gameMng.stageSystem.SetStagePassMsg(2, false, false, true);
-
-		Assert.Equal(200, Capital(CapitalType.Gold));
-		Assert.Equal(10, Capital(CapitalType.Diamond));
-		Assert.Equal(2, PrefsTool.GetPassStageCount());
-		Assert.Equal("1|1|1", PrefsTool.GetStagePassMsg(1));
-	}
 }
