@@ -1,6 +1,6 @@
 /*
  * An enemy whose death first triggers an explosion. BombSelf gathers the colliders within 10 units
- * of a point 1.2 below its position and passes the Enemy-tagged characters to its own Atk
+ * of a point 1.2 below its position and passes the other Enemy-tagged characters to its own Atk
  * overload, which clears the attacker ball type and forwards them to AtkOk; base.Die runs
  * afterwards.
  */
@@ -73,7 +73,7 @@ public class Tomato : ICharacter
                 Destroy(this.gameObject);
                 return;
             }
-            if (item.tag == "Enemy")
+            if (item.tag == "Enemy" && item.gameObject != this.gameObject)
             {
                 chas.Add(item.GetComponent<ICharacter>());
             }

@@ -99,6 +99,20 @@ public class WinLoseTest : BattleGame
 	}
 
 	[Fact]
+	public void ATomatoKilledWithTheBigSnowballCountsForThePlayersTomatoKillTasksNotForItsOwnBlast()
+	{
+		EnterStage(1, () => TodaysTasks("1|2|9"));
+		Assert.True(RunUntil(() => Enemies.Count > 0, 6));
+		Kill(Enemies[0]);
+		TakeLethalHit();
+		Click("RelivePanel(Clone)/noBtn");
+		Engine.RunSeconds(2.5f);
+
+		Assert.Equal("0|1", PrefsTool.GetTaskMsg(1));
+		Assert.Equal("0|1", PrefsTool.GetTaskMsg(2));
+	}
+
+	[Fact]
 	public void TaskAwardsAddExperienceButRaiseTheLevelNoHigherThan5()
 	{
 		EnterStage(1, () =>

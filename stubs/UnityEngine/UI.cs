@@ -88,13 +88,23 @@ namespace UnityEngine
         }
 
         /// <summary>Every visible object under each root "Canvas", one a line as its path, with a Text's text
-        /// in quotes and an Image's fill when below 1. Inactive objects and CanvasGroups at alpha 0 are left out.</summary>
+        /// in quotes, an Image's sprite and its fill when below 1. Inactive objects and CanvasGroups at alpha 0
+        /// are left out. Then, in place of a renderer, each active root object with a Collider that the main
+        /// camera sees in front of it and inside the screen: "world NAME #TAG at (X, Y)" in screen pixels.</summary>
         public static string Show()
         {
             var sb = new StringBuilder();
             foreach (GameObject root in ActiveObjects().Where(go => go.transform.parent == null && go.name == "Canvas"))
                 if (Visible(root))
                     foreach (Transform child in root.transform.children) ShowTree(child.gameObject, root.name, sb);
+            Camera camera = Camera.main;
+            if (camera != null)
+                foreach (GameObject go in ActiveObjects().Where(go => go.transform.parent == null && go.GetComponent<Collider>() != null))
+                {
+                    Vector3 p = camera.WorldToScreenPoint(go.transform.position);
+                    if (p.z > 0 && p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height)
+                        sb.Append(string.Format(CultureInfo.InvariantCulture, "world {0} #{1} at ({2:0}, {3:0})\n", go.name, go.tag, p.x, p.y));
+                }
             return sb.ToString();
         }
 
@@ -107,8 +117,11 @@ namespace UnityEngine
             sb.Append(path);
             if (go.GetComponent<Text>() is Text text && text.enabled)
                 sb.Append(" \"").Append((text.text ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n")).Append('"');
-            if (go.GetComponent<Image>() is Image image && image.enabled && image.fillAmount < 1)
-                sb.Append(" fill=").Append(image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+            if (go.GetComponent<Image>() is Image image && image.enabled)
+            {
+                if (image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
+                if (image.fillAmount < 1) sb.Append(" fill=").Append(image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+            }
             sb.Append('\n');
             foreach (Transform child in go.transform.children) ShowTree(child.gameObject, path, sb);
         }
