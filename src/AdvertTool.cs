@@ -22,7 +22,7 @@ public class AdvertTool : UnityInstanceBase<AdvertTool>
     {
         if (watchIndex == 0) return;
         //计时广告可看次数和时间
-        hTimer += 0.02f;
+        hTimer += Time.deltaTime;
         if (hTimer >= timer)
         {
             this.hTimer = 0;

@@ -59,8 +59,8 @@ public class BattlePanel : BasePanel
         }
     }
 
-    private float screenX = Screen.width;
-    private float screenY = Screen.height;
+    private float screenX;
+    private float screenY;
 
     private Dictionary<EquipType, EquipModel> CreateEquipDic;
 
@@ -72,6 +72,8 @@ public class BattlePanel : BasePanel
     private void Init()
     {
         canvasGroup = GetComponent<CanvasGroup>();
+        screenX = Screen.width;
+        screenY = Screen.height;
         pauseBtn.onClick.AddListener(OnPauseBtn);
         atkBtn.onClick.AddListener(OnAtkBtn);
         reloadBtn.onClick.AddListener(OnReloadBtn);//实际改为炸弹切换Toggle
@@ -348,6 +350,10 @@ public class BattlePanel : BasePanel
     /// </summary>
     private void OnReloadBtn()
     {
-        _player.HardReload(_player.currEquip.EquipType, false);
+        if (Player.currEquip == null)
+        {
+            return;
+        }
+        Player.HardReload(Player.currEquip.EquipType, false);
     }
 }

@@ -32,6 +32,8 @@ public class BattleSystem : ISystem
     Dictionary<EquipType, GameObject> CreateEquipObjDic;
 
     private int endLessMaxCount = 60;
+    //无尽模式循环克隆的重复计时
+    private System.Action endLessRepeat;
 
     public BattleSystem()
     {
@@ -82,14 +84,15 @@ public class BattleSystem : ISystem
     private void CreateSupplyBox()
     {
         var supplyDic = supplyData.GetSupplyConfig();
-        //随机 展示类型
-        int ranIndex = Random.Range(0, 2);
+        BoxIndex = 3f;
         UnityInstanceBase<TimerTool>.Instance.Invoke(BoxBornTime, () =>
          {
              if (BoxIndex <= 0)
              {
                  return;
              }
+             //随机 展示类型
+             int ranIndex = Random.Range(0, 2);
              int index = 1;
              if (null == supplyDic) return;
              foreach (var item in supplyDic)
@@ -223,7 +226,7 @@ public class BattleSystem : ISystem
             for (int i = 1; i <= role.Value; i++)
             {
                 float clone1 = cloneTime * i;
-                UnityInstanceBase<TimerTool>.Instance.Invoke(clone1 + index * everyIndex * cloneTime, () =>
+                UnityInstanceBase<TimerTool>.Instance.Invoke(clone1 + everyIndex * cloneTime, () =>
                 {
                     helpCount++;
                     characterSystem.CreateRole(role.Key);
@@ -251,11 +254,12 @@ public class BattleSystem : ISystem
         waveCount--;
         if (waveCount == -1)
         {
-            UnityInstanceBase<TimerTool>.Instance.Invoke(waveTime, () =>
+            endLessRepeat = () =>
             {
 
                 CancleEndlessWave(length, waveCount);
-            }, true);
+            };
+            UnityInstanceBase<TimerTool>.Instance.Invoke(waveTime, endLessRepeat, true);
 
 
             Debuger.LogWarning("-------------****【无尽模式，所有波克隆结束，接着循环克隆 看数量】****-------------------");
@@ -274,7 +278,7 @@ public class BattleSystem : ISystem
         int sceneIndex = SceneManager.GetActiveScene().buildIndex;
         if (sceneIndex != 3)
         {
-            UnityInstanceBase<TimerTool>.Instance.Remove(()=> { CancleEndlessWave(length, waveCount); });
+            UnityInstanceBase<TimerTool>.Instance.Remove(endLessRepeat);
             return;
         }
         int curCountNow = characterMng.GetAllBattleCha().Count;
@@ -285,6 +289,8 @@ public class BattleSystem : ISystem
         }
 
         Debuger.LogWarning("-------------****【无尽模式 循环克隆 数量OK可以克隆】****-------------------");
+        //重新开始的波次链结束时会再加一个重复计时
+        UnityInstanceBase<TimerTool>.Instance.Remove(endLessRepeat);
         int everyIndex = length;
         waveCount = everyIndex = everyIndex - 1;
         RoleClone(waveCount);

@@ -51,8 +51,7 @@ public class GradeSystem : ISystem {
             int remainder = exp - lastExp;
             Debuger.LogWarning("可以升级,升到" + newGrade + "级了");
             if (newGrade>maxGrade) {
-                int playerExp = playerData.GetPlayerExp();
-                playerData.SetPlayerExp(exp + playerExp);
+                playerData.SetPlayerExp(exp);
                 playerData.SetPlayerGrade( maxGrade);
                 Debuger.LogWarning("已经达到满级5级了,不需要升级了");
                 return maxGrade;

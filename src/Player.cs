@@ -25,11 +25,10 @@ public class Player : ICharacter
     private Transform _camera;
 
     /// <summary>
-    /// Read once when the object is created, so the screen-centre rays use the screen size from
-    /// that moment.
+    /// Read once in OnInit, so the screen-centre rays use the screen size from that moment.
     /// </summary>
-    private float screenX = Screen.width;
-    private float screenY = Screen.height;
+    private float screenX;
+    private float screenY;
 
     private float speedX = 0.5f;
     private float speedY = 0.3f;
@@ -123,6 +122,8 @@ public class Player : ICharacter
         // The player is moved to the camera's position before the camera is parented to it, so the
         // camera keeps its place and afterwards follows the player.
         _player = this.transform;
+        screenX = Screen.width;
+        screenY = Screen.height;
         _camera = GameObject.Find("MainCamera").transform;
         _player.position = _camera.position;
         _camera.SetParent(_player);
@@ -495,13 +496,17 @@ public class Player : ICharacter
     private Vector3 HitValue()
     {
         Vector3 v = Vector3.one;
-        // Casts from the screen centre up to 300 units; with no hit the method returns
-        // Vector3.one.
+        // Casts from the screen centre up to 300 units; with no hit the method returns the point
+        // 300 units along the ray.
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(screenX/2, screenY/2));//屏幕射线到地面的射线
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, 300))
         {
             v = hit.point;//实际的三维坐标
+        }
+        else
+        {
+            v = ray.GetPoint(300);
         }
         return v;
     }

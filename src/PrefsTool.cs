@@ -337,9 +337,9 @@ public class PrefsTool {
     public static void SetStagePassMsg(int stageNum,int lockTime, int lockCount, int lockHp, int userId = 1001) {
         var stageKey = "User" + userId+"Stage"+stageNum;
         PlayerPrefs.SetString(stageKey, lockTime + "|" + lockCount + "|" + lockHp);
-        var currPassCount = GetPassStageCount(1001);
+        var currPassCount = GetPassStageCount(userId);
         if (currPassCount<stageNum) {
-            SetPassStageCount(1001);
+            SetPassStageCount(userId);
         }
     }
 
@@ -383,7 +383,7 @@ public class PrefsTool {
         }
 
         for (var i = 1; i <= stageCount; i++) {
-            SetStageAwardId(i, false);
+            SetStageAwardId(i, false, userId);
         }
 
         ClearPassStageCount(userId);
@@ -425,7 +425,7 @@ public class PrefsTool {
         }
 
         for (var i = 1; i <= taskCount; i++) {
-            SetTaskAwardId(i, false);
+            SetTaskAwardId(i, false, userId);
         }
 
         SetTaskDate("NullData", userId);

@@ -19,6 +19,11 @@ public class Rote : FSMState
     public override void DoAfterLeaving()
     {
         isRoteOver = false;
+        if (null != tween)
+        {
+            tween.Kill();
+            tween = null;
+        }
     }
 
     public override void DoBeforeEntering()

@@ -99,7 +99,7 @@ public class SignPanel : BasePanel
                 awardIcon.transform.Find("Icon").GetComponent<Image>().sprite
                     =Resources.Load<Sprite>("Icon/CapitalIcon/"+type);
                 awardIcon.transform.Find("Count").GetComponent<Text>().text = "X"+capitalCount.ToString();
-                awardIcon.SetParent(transform.Find("Root/SignGroup/Sign0"+count+"/AwardBox"));
+                awardIcon.SetParent(transform.Find("Root/SignGroup/Sign0"+count+"/AwardBox"), false);
             }
             count++;
         }

@@ -28,6 +28,10 @@ public class SignSystem : ISystem {
             MessageTool.ShowMessage("今天已经签到过了", ColorType.White, 0.5f, 1f);
             return false;
         } else {
+            //过了零点时第七天已签,重新开始
+            if (GetSignCount() == 7) {
+                ClearSignCount();
+            }
             int signCount = GetSignCount();
             signCount += 1;
             SetSignData(signCount);

@@ -341,6 +341,10 @@ public class StagePanel : BasePanel
     /// </summary>
     private void RightBtnClick()
     {
+        if (pageIndex >= pageCount)
+        {
+            return;
+        }
         Vector3 pos = DragContent.localPosition;
         //设置偏移量 一页的间距 440
         pos.x -= 440;
@@ -358,6 +362,10 @@ public class StagePanel : BasePanel
 
     private void LeftBtnClick()
     {
+        if (pageIndex <= 1)
+        {
+            return;
+        }
         Vector3 pos = DragContent.localPosition;
         //设置偏移量 一页的间距 440
         pos.x += 440;

@@ -84,7 +84,7 @@ public class StoreData : IData
     /// <param name="userId"></param>
     public void PayCardClear(int userId = 1001)
     {
-        PrefsTool.PayCardClear(1001);
+        PrefsTool.PayCardClear(userId);
     }
 
     /// <summary>
@@ -104,6 +104,6 @@ public class StoreData : IData
     /// <returns></returns>
     public string GetPayCardIds(int userId = 1001)
     {
-        return PrefsTool.GetPayCardIds(1001);
+        return PrefsTool.GetPayCardIds(userId);
     }
 }

@@ -15,6 +15,8 @@ public class SupplyBox : MonoBehaviour {
     }
 
     float surTime = 12f;
+    //销毁在帧末才生效,奖励只给一次
+    bool isAward;
     void Start () {
         var x = UnityEngine.Random.Range(-80f, 80f);
         var y = UnityEngine.Random.Range(60f, 90f);
@@ -27,7 +29,7 @@ public class SupplyBox : MonoBehaviour {
     }
     void Update () {}
     void OnTriggerStay(Collider other) {
-        if (other.CompareTag("SnowBall")) {
+        if (other.CompareTag("SnowBall") && !isAward) {
             var ball = other.GetComponent<ISnowBall>();
             switch (ball.Mtype) {
                 case EquipType.Role:
@@ -39,6 +41,7 @@ public class SupplyBox : MonoBehaviour {
                     AwardPlayer(ball.Mtype);
                     break;
             }
+            isAward = true;
             Destroy(this.gameObject);
         }
     }

@@ -120,8 +120,9 @@ public class TaskSystem : ISystem {
             int num = int.Parse(itemArry[1]);
             if (capitalType!= CapitalType.Exp) {
                 capitalData.SetPlayerCapital(true, capitalType, num);
+            } else {
+                gradeSystem.CalculateGrade(num);
             }
-            gradeSystem.CalculateGrade(num);
         }
         taskData.SetTaskAwardId(taskId,true);
     }

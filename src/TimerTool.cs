@@ -36,8 +36,9 @@ public class TimerTool : UnityInstanceBase<TimerTool> {
             var timer = _timers[i];
             if (timer.End) {
                 // A one-shot timer that fired on a step is removed on the next step, not on the
-                // step it fired.
+                // step it fired. The next timer then moves into slot i, so i steps back.
                 _timers.Remove(timer);
+                i--;
             } else {
                 timer.FixedUpdate(fdt);
             }
@@ -48,7 +49,7 @@ public class TimerTool : UnityInstanceBase<TimerTool> {
     /// 移除
     /// </summary>
     public void Remove(Action action) {
-        for (var i = 0; i < _timers.Count; i++) {
+        for (var i = _timers.Count - 1; i >= 0; i--) {
             // Compares each timer's action with the given action using delegate equality.
             if (_timers[i].Action == action) {
                 _timers.Remove(_timers[i]);

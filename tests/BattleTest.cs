@@ -107,6 +107,7 @@ public class BattleTest : BattleGame
 			Assert.Equal(reserve + 20, Player.CurBigBCap);
 			Assert.True(Shown("BattlePanel(Clone)/awardTxt \"奖励子弹20\""));
 		}
+		Assert.True(RunUntil(() => Engine.ActiveComponents<SupplyBox>().Any(), 30));
 	}
 
 	[Fact]

@@ -120,4 +120,16 @@ public class ControlsTest : BattleGame
 		Assert.True(Vector3.Distance(ground, landed) < 1.5f, landed.ToString());
 		Assert.All(Enemies.Where(enemy => Vector3.Distance(enemy.transform.position, landed) > 20), far => Assert.Equal(80, far.CurrAttr.Hp));
 	}
+
+	[Fact]
+	public void ABombFiredAtTheOpenSkyFliesOnAlongTheAim()
+	{
+		EnterStage(1, DressTheBomb);
+		Aim(Player.transform.position + new Vector3(0, 60, 100));
+		Fire();
+
+		Transform ball = Engine.ActiveComponents<BombBall>().Single().transform;
+		Engine.RunSeconds(1);
+		Assert.True(ball.position.z > 30, ball.position.ToString());
+	}
 }

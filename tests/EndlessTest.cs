@@ -20,6 +20,8 @@ public class EndlessTest : BattleGame
 
 		Engine.RunSeconds(64);
 		Assert.Equal("第4波", Text("BattlePanel(Clone)/waveTxt"));
+		Engine.RunSeconds(16);
+		Assert.Equal("第5波", Text("BattlePanel(Clone)/waveTxt"));
 		Player.MkillCount = Player.AllRoleCount;
 		Engine.RunSeconds(1);
 		Assert.Null(Panel<CastPanel>(PanelType.CastPanel));
@@ -43,5 +45,20 @@ public class EndlessTest : BattleGame
 		Engine.RunSeconds(20);
 		Assert.Equal("第3波", Text("BattlePanel(Clone)/waveTxt"));
 		Assert.Contains("[Warning] -------------****【无尽模式 数量NO不可以克隆】****-------------------", Lines);
+	}
+
+	[Fact]
+	public void RemoveDropsEveryTimerOfThatCallback()
+	{
+		StartGame();
+		int fired = 0;
+		System.Action count = () => fired++;
+		TimerTool.Instance.Invoke(0.1f, count);
+		TimerTool.Instance.Invoke(0.1f, count, true);
+
+		TimerTool.Instance.Remove(count);
+		Engine.RunSeconds(0.5f);
+
+		Assert.Equal(0, fired);
 	}
 }

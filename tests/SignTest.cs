@@ -68,4 +68,31 @@ public class SignTest : GameTest
 		Assert.Equal(1, PrefsTool.GetSignCount());
 		Assert.Equal(100, Capital(CapitalType.Gold));
 	}
+
+	[Fact]
+	public void AfterMidnightPastTheSeventhDayTheNextSignStartsTheCycleAgain()
+	{
+		PrefsTool.SetSignCount(7);
+		PrefsTool.SetSignData();
+		StartGame();
+		PlayerPrefs.SetString("User1001SignData", Yesterday);
+		Click("MainPanel(Clone)/signBtn");
+
+		Click(Panel + "signBtn");
+
+		Assert.Equal(1, PrefsTool.GetSignCount());
+		Assert.Equal(100, Capital(CapitalType.Gold));
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheAwardIconsKeepTheirOwnScaleOnAScaledCanvas()
+	{
+		StartGame();
+		GameObject.Find("Canvas").transform.localScale = new Vector3(0.5f, 0.5f, 1);
+
+		Click("MainPanel(Clone)/signBtn");
+
+		Assert.Equal(1, GameObject.Find(Panel + "SignGroup/Sign01/AwardBox/SignAward(Clone)").transform.localScale.x);
+	}
 }

@@ -96,4 +96,18 @@ public class StageTest : GameTest
 		Assert.Equal(BattleType.Stage, MediaTool.Instance.battleType);
 		Assert.NotNull(Game.uiMng.GetPanel<BattlePanel>(PanelType.BattlePanel));
 	}
+
+	[Fact]
+	public void AnotherUsersPassCountAndAwardFlagsAreHisOwn()
+	{
+		PrefsTool.SetStagePassMsg(1, 1, 1, 1, 1002);
+		Assert.Equal(1, PrefsTool.GetPassStageCount(1002));
+		Assert.Equal(0, PrefsTool.GetPassStageCount());
+
+		PrefsTool.SetStageAwardId(1, true);
+		PrefsTool.SetStageAwardId(1, true, 1002);
+		PrefsTool.StageClear(1002);
+		Assert.Equal("0", PrefsTool.GetStageAwardId(1, 1002));
+		Assert.Equal("1", PrefsTool.GetStageAwardId(1));
+	}
 }

@@ -68,4 +68,16 @@ public class TaskTest : GameTest
 		Assert.Equal(5, Capital(CapitalType.Diamond));
 		Assert.Equal("1", PrefsTool.GetTaskAwardId(11));
 	}
+
+	[Fact]
+	public void ClearingAnotherUsersTasksClearsHisAwardFlags()
+	{
+		PrefsTool.SetTaskAwardId(1, true);
+		PrefsTool.SetTaskAwardId(1, true, 1002);
+
+		PrefsTool.TaskClear(1002);
+
+		Assert.Equal("0", PrefsTool.GetTaskAwardId(1, 1002));
+		Assert.Equal("1", PrefsTool.GetTaskAwardId(1));
+	}
 }

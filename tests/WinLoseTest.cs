@@ -86,7 +86,11 @@ public class WinLoseTest : BattleGame
 	[Fact]
 	public void AWinCountsThePlayersKillsTowardTheDaysTasksAndTheirAwardsRaiseTheLevel()
 	{
-		EnterStage(4, () => TodaysTasks("4|9|3"));
+		EnterStage(4, () =>
+		{
+			TodaysTasks("4|9|3");
+			PrefsTool.SetPlayerExp(60);
+		});
 		Assert.True(RunUntil(() => Enemies.Exists(enemy => enemy is Cherry), 26));
 		Kill(Enemies.Find(enemy => enemy is Cherry));
 		WinStage();
@@ -95,7 +99,7 @@ public class WinLoseTest : BattleGame
 		Assert.Equal("0|1", PrefsTool.GetTaskMsg(4));
 		Assert.Equal("1|1", PrefsTool.GetTaskMsg(9));
 		Assert.Equal(2, PrefsTool.GetPlayerGrade());
-		Assert.Equal(50, PrefsTool.GetPlayerExp());
+		Assert.Equal(10, PrefsTool.GetPlayerExp());
 	}
 
 	[Fact]
@@ -126,7 +130,7 @@ public class WinLoseTest : BattleGame
 		Engine.RunSeconds(2.5f);
 
 		Assert.Equal(5, PrefsTool.GetPlayerGrade());
-		Assert.Equal(630, PrefsTool.GetPlayerExp());
+		Assert.Equal(530, PrefsTool.GetPlayerExp());
 	}
 
 	[Fact]

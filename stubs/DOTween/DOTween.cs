@@ -1,5 +1,5 @@
 // Stand-in for DOTween (not DOTween's code): the shortcut tweens the game calls (DOScale, DOLocalMoveX/Y/Z,
-// DOFade on Text and Image, DOLookAt) and Tween.OnComplete. Tweens run on Engine.Tick in scaled time with
+// DOFade on Text and Image, DOLookAt), Tween.OnComplete and Kill. Tweens run on Engine.Tick in scaled time with
 // DOTween's default ease (OutQuad), capture their start value on their first update, end exactly on the
 // target and then call OnComplete. A tween whose target was destroyed stops silently; Engine.Reset clears all.
 using System;
@@ -25,6 +25,9 @@ namespace DG.Tweening
 
         /// <summary>Sets the callback run once the tween reaches its end.</summary>
         public Tween OnComplete(TweenCallback action) { onComplete = action; return this; }
+
+        /// <summary>Stops the tween where it is, without its OnComplete.</summary>
+        public void Kill() => TweenRunner.Remove(this);
 
         // Advances by dt; true when the tween is finished (or its target is gone) and must leave the list.
         internal bool Advance(float dt)
@@ -56,6 +59,8 @@ namespace DG.Tweening
         }
 
         internal static Tween Add(Tween t) { tweens.Add(t); return t; }
+
+        internal static void Remove(Tween t) => tweens.Remove(t);
 
         // Tweens made during this update (e.g. in OnComplete) start on the next one.
         static void Update(float dt)
