@@ -219,7 +219,6 @@ public class BattleSystem : ISystem
         }
         
         Dictionary<int, int> stagerole = stageRoleList[waveCount];
-        float index = 0;
         int everyIndex = 0;
         foreach (var role in stagerole)
         {
@@ -233,7 +232,6 @@ public class BattleSystem : ISystem
                 });
             }
             everyIndex += role.Value;
-            index += 1f;
         }
         waveIndex++;
     }
