@@ -114,8 +114,8 @@ public class BattleSystem : ISystem
 
                  UnityInstanceBase<TimerTool>.Instance.Invoke(oneTime * index, () =>
                  {
-                     GameObject obj1 = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/SupplyBox/SupplyBox" + item.Key));
-                     obj1.AddComponent<SupplyBox>().supplyModel = item.Value;
+                     GameObject boxObj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/SupplyBox/SupplyBox" + item.Key));
+                     boxObj.AddComponent<SupplyBox>().supplyModel = item.Value;
                  });
                  index++;
              }
@@ -224,8 +224,8 @@ public class BattleSystem : ISystem
         {
             for (int i = 1; i <= role.Value; i++)
             {
-                float clone1 = cloneTime * i;
-                UnityInstanceBase<TimerTool>.Instance.Invoke(clone1 + everyIndex * cloneTime, () =>
+                float cloneDelay = cloneTime * i;
+                UnityInstanceBase<TimerTool>.Instance.Invoke(cloneDelay + everyIndex * cloneTime, () =>
                 {
                     helpCount++;
                     characterSystem.CreateRole(role.Key);

@@ -10,7 +10,7 @@ public class CastPanel : BasePanel
     public Button ContinueBtn;
     private Player _player;
 
-    private float doTweemTime=1f;
+    private float doTweenTime=1f;
 
     public CastPanel()
     {
@@ -20,7 +20,7 @@ public class CastPanel : BasePanel
     public override void OnEnter()
     {
         transform.localPosition=new Vector3(0,2600);
-        transform.DOLocalMoveY(0, doTweemTime);
+        transform.DOLocalMoveY(0, doTweenTime);
         ShowInit();
     }
 
@@ -124,9 +124,9 @@ public class CastPanel : BasePanel
             DebugTool.Debuger.LogWarning("显示血量限定通过");
             hpBool = true;
         }
-        int killForward = 0;
-        killForward = _player.MkillCount;
-        if (killForward>=lockCount)
+        int killCount = 0;
+        killCount = _player.MkillCount;
+        if (killCount>=lockCount)
         {
             DebugTool.Debuger.LogWarning("显示击杀数限定通过");
             countBool = true;
@@ -159,7 +159,7 @@ public class CastPanel : BasePanel
             }   
         }
 
-        TimerTool.Instance.Invoke((doTweemTime+0.2f),(() =>
+        TimerTool.Instance.Invoke((doTweenTime+0.2f),(() =>
         {
             MainBtn.onClick.AddListener(MainBtnClick);
             ContinueBtn.onClick.AddListener(ContinueBtnClick);

@@ -24,17 +24,17 @@ public class CharacterSystem : ISystem {
 		RoleModel roleModel = roleData.GetRoleConfig(roleId);
 		GameObject roleGame = UnityInstanceBase<PoolTool>.Instance.Spawn("Prefabs/Role/", roleModel.RoleType.ToString());
 		roleGame.AddComponent(Type.GetType(roleModel.RoleType.ToString()));
-        ICharacter characterDatData = roleGame.GetComponent<ICharacter>();
-        characterDatData.RoleModel = roleModel;
-        characterDatData.GlobalID = globalId;
+        ICharacter character = roleGame.GetComponent<ICharacter>();
+        character.RoleModel = roleModel;
+        character.GlobalID = globalId;
         characterMng.AddCha(globalId, roleGame.GetComponent<ICharacter>());
         globalId++;
         return roleGame;
 	}
     //销毁角色
 	public void DestoryRole(int globalId) {
-        ICharacter characterDataCha = characterMng.GetBattleCha(globalId);
-        UnityEngine.Object.Destroy(characterDataCha.gameObject);
+        ICharacter character = characterMng.GetBattleCha(globalId);
+        UnityEngine.Object.Destroy(character.gameObject);
         characterMng.RemoveCha(globalId);
 	}
     //清除场景所有的角色

@@ -13,8 +13,8 @@ public class CurveTool : MonoBehaviour
     private float distanceToTarget;
     private bool move = true;
 
-    private float value01 = 30f;
-    private float value02 = 90f;
+    private float offsetAngle = 30f;
+    private float maxOffsetAngle = 90f;
 
     public static CurveTool Instance
     {
@@ -44,8 +44,8 @@ public class CurveTool : MonoBehaviour
                 startTran.LookAt(targetPos);
 
                 //控制偏移  
-                float t_offset = Mathf.Min(1, Vector3.Distance(startTran.position, targetPos) / distanceToTarget) * value01;
-                startTran.rotation = startTran.rotation * Quaternion.Euler(Mathf.Clamp(-t_offset, -value02, value02), 0, 0);
+                float t_offset = Mathf.Min(1, Vector3.Distance(startTran.position, targetPos) / distanceToTarget) * offsetAngle;
+                startTran.rotation = startTran.rotation * Quaternion.Euler(Mathf.Clamp(-t_offset, -maxOffsetAngle, maxOffsetAngle), 0, 0);
                 //终点判断
                 float t_distanceToTarget = Vector3.Distance(startTran.position, endPos);
                 if (t_distanceToTarget < 0.05f)

@@ -93,16 +93,16 @@ public class ICharacter : MonoBehaviour
         anim = GetComponent<Animation>();
         // Random spawn with x in -90..90 and z in 60..96. Banana spawns at a height of 50..80,
         // SplitCherry keeps its current position, and all others sit at y -5.
-        float xZ = UnityEngine.Random.Range(-90f, 90f);
-        float yZ = UnityEngine.Random.Range(60f, 96f);
-        float yZYC = UnityEngine.Random.Range(50f, 80f);
+        float randomX = UnityEngine.Random.Range(-90f, 90f);
+        float randomZ = UnityEngine.Random.Range(60f, 96f);
+        float randomHeight = UnityEngine.Random.Range(50f, 80f);
         if (RoleModel.RoleType == RoleType.Banana)
         {
-            transform.position = new Vector3(xZ, yZYC, yZ);
+            transform.position = new Vector3(randomX, randomHeight, randomZ);
         }
         else if (RoleModel.RoleType != RoleType.SplitCherry)
         {
-            transform.position = new Vector3(xZ, -5f, yZ);
+            transform.position = new Vector3(randomX, -5f, randomZ);
         }
         
         // The bar comes from the pool, so it is reset here: reparented under the battle panel's
@@ -166,8 +166,8 @@ public class ICharacter : MonoBehaviour
         AddAllTransition(rote);
         FSMState idle = new Idle(fsm);
         AddAllTransition(idle);
-        FSMState Atk = new Atk(fsm);
-        AddAllTransition(Atk);
+        FSMState atk = new Atk(fsm);
+        AddAllTransition(atk);
         FSMState fill = new Fill(fsm);
         AddAllTransition(fill);
         FSMState beHurt = new BeHurt(fsm);
@@ -176,25 +176,25 @@ public class ICharacter : MonoBehaviour
         AddAllTransition(spell);
         // Die is added without AddAllTransition, so no transition leads out of it.
         FSMState die = new Die(fsm);
-        fsm.AddStates(born, idle, move, rote, Atk, fill, beHurt, spell, die);
+        fsm.AddStates(born, idle, move, rote, atk, fill, beHurt, spell, die);
     }
     /// <summary>
     /// 状态之间的关系
     /// </summary>
-    /// <param name="fSMState"></param>
-    private void AddAllTransition(FSMState fSMState)
+    /// <param name="fsmState"></param>
+    private void AddAllTransition(FSMState fsmState)
     {
         // Gives the state a transition to every other state, skipping its own ID, so any state can
         // reach any other directly.
-        if (fSMState.ID != StateID.Born) fSMState.AddTransition(Transition.Born, StateID.Born);
-        if (fSMState.ID != StateID.Idle) fSMState.AddTransition(Transition.Idle, StateID.Idle);
-        if (fSMState.ID != StateID.Move) fSMState.AddTransition(Transition.Move, StateID.Move);
-        if (fSMState.ID != StateID.Rote) fSMState.AddTransition(Transition.Rote, StateID.Rote);
-        if (fSMState.ID != StateID.BeHurt) fSMState.AddTransition(Transition.BeHurt, StateID.BeHurt);
-        if (fSMState.ID != StateID.Atk) fSMState.AddTransition(Transition.Atk, StateID.Atk);
-        if (fSMState.ID != StateID.Fill) fSMState.AddTransition(Transition.Fill, StateID.Fill);
-        if (fSMState.ID != StateID.Die) fSMState.AddTransition(Transition.Die, StateID.Die);
-        if (fSMState.ID != StateID.Spell) fSMState.AddTransition(Transition.Spell, StateID.Spell);
+        if (fsmState.ID != StateID.Born) fsmState.AddTransition(Transition.Born, StateID.Born);
+        if (fsmState.ID != StateID.Idle) fsmState.AddTransition(Transition.Idle, StateID.Idle);
+        if (fsmState.ID != StateID.Move) fsmState.AddTransition(Transition.Move, StateID.Move);
+        if (fsmState.ID != StateID.Rote) fsmState.AddTransition(Transition.Rote, StateID.Rote);
+        if (fsmState.ID != StateID.BeHurt) fsmState.AddTransition(Transition.BeHurt, StateID.BeHurt);
+        if (fsmState.ID != StateID.Atk) fsmState.AddTransition(Transition.Atk, StateID.Atk);
+        if (fsmState.ID != StateID.Fill) fsmState.AddTransition(Transition.Fill, StateID.Fill);
+        if (fsmState.ID != StateID.Die) fsmState.AddTransition(Transition.Die, StateID.Die);
+        if (fsmState.ID != StateID.Spell) fsmState.AddTransition(Transition.Spell, StateID.Spell);
     }
     /// <summary>
     /// 血条跟随
@@ -203,8 +203,8 @@ public class ICharacter : MonoBehaviour
     {
         // Anchors the bar 5.2 units above the fighter's pivot and converts that point to the
         // panel's screen coordinates.
-        Vector3 wordPos = new Vector3(transform.position.x, transform.position.y + 5.2f, transform.position.z);
-        Vector3 vector = VectorTool.WordToScreen(wordPos);
+        Vector3 worldPos = new Vector3(transform.position.x, transform.position.y + 5.2f, transform.position.z);
+        Vector3 vector = VectorTool.WorldToScreen(worldPos);
 
         if (Slider == null) return;
         // Points far off-screen (beyond ±1000 in x or ±700 in y) return early, which also pauses
@@ -248,9 +248,9 @@ public class ICharacter : MonoBehaviour
         // Removes a UI Shadow component from the shadow object before the object goes back to the
         // pool.
         if (Shadow != null) {
-            UnityEngine.UI.Shadow UIshadow = Shadow.GetComponent<UnityEngine.UI.Shadow>();
-            if (UIshadow != null) {
-                Destroy(UIshadow);
+            UnityEngine.UI.Shadow uiShadow = Shadow.GetComponent<UnityEngine.UI.Shadow>();
+            if (uiShadow != null) {
+                Destroy(uiShadow);
             }
         }
         PoolTool.Instance.UnSpawn(Shadow);
@@ -317,7 +317,7 @@ public class ICharacter : MonoBehaviour
         _BeHurt = true;
 
         float currHp = CurrAttr.Hp;
-        float configtHp = ConfigAttr.Hp;
+        float configHp = ConfigAttr.Hp;
 
         // Damage is atk squared over (atk plus PhyDef). For example, atk 100 against PhyDef 100
         // removes 50 Hp, while against PhyDef 0 it removes the full 100.
@@ -326,11 +326,11 @@ public class ICharacter : MonoBehaviour
 
         // Fraction of configured Hp left, e.g. 50 of 200 gives 0.25. Image.fillAmount clamps the
         // value to 0..1, so a negative result shows an empty bar.
-        float Fill = currHp / configtHp;
+        float fill = currHp / configHp;
 
         if (Slider != null)
         {
-            Slider.transform.Find("Back/Fill").GetComponent<UnityEngine.UI.Image>().fillAmount = Fill;
+            Slider.transform.Find("Back/Fill").GetComponent<UnityEngine.UI.Image>().fillAmount = fill;
         }
     }
     /// <summary>

@@ -32,9 +32,9 @@ public class PlayerData : IData
     {
         return PrefsTool.GetPlayerGrade(userId);
     }
-    public void SetPlayerGrade(int exp, int userId = 1001)
+    public void SetPlayerGrade(int grade, int userId = 1001)
     {
-        PrefsTool.SetPlayerGrade(exp, userId);
+        PrefsTool.SetPlayerGrade(grade, userId);
     }
     public int GetPlayerExp(int userId = 1001)
     {

@@ -266,10 +266,10 @@ public class PrefsTool {
     }
 
     public static int GetPlayerExp(int userId = 1001) {
-        string playerGradeString = "User" + userId + "Exp";
+        string playerExpString = "User" + userId + "Exp";
         int exp = 0;
-        if (PlayerPrefs.HasKey(playerGradeString)) {
-            exp = PlayerPrefs.GetInt(playerGradeString);
+        if (PlayerPrefs.HasKey(playerExpString)) {
+            exp = PlayerPrefs.GetInt(playerExpString);
         }
 
         return exp;
@@ -420,8 +420,8 @@ public class PrefsTool {
     /// </summary>
     public static void TaskClear(int userId = 1001) {
         for (var i = 1; i <= taskCount; i++) {
-            var stageKey = "User" + userId + "Task" + i;
-            PlayerPrefs.SetString(stageKey, "0|0");
+            var taskKey = "User" + userId + "Task" + i;
+            PlayerPrefs.SetString(taskKey, "0|0");
         }
 
         for (var i = 1; i <= taskCount; i++) {

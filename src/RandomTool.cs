@@ -16,10 +16,10 @@ public class RandomTool : UnityInstanceBase<RandomTool> {
     /// <param name="n">得到从total个数据中的顺序的n个数</param>
     /// <returns></returns>
     public int[] GetRandomSequence(int total, int n) {
-        int[] sequence_1 = new int[total];
-        int[] sequence_2 = new int[n];
+        int[] candidates = new int[total];
+        int[] picks = new int[n];
         for (int i = 0; i < total; i++) {
-            sequence_1[i] = i + 1;
+            candidates[i] = i + 1;
         }
 
         // Each pick takes a random slot in 0..end, moves the last remaining value into that slot
@@ -30,12 +30,12 @@ public class RandomTool : UnityInstanceBase<RandomTool> {
         for (int i = 0; i < n; i++) {
             // The upper bound of the integer Random.Range is exclusive, which is why end + 1 is
             // passed.
-            int num = Random.Range(0, end + 1);
-            sequence_2[i] = sequence_1[num];
-            sequence_1[num] = sequence_1[end];
+            int index = Random.Range(0, end + 1);
+            picks[i] = candidates[index];
+            candidates[index] = candidates[end];
             end = end - 1;
         }
 
-        return sequence_2;
+        return picks;
     }
 }

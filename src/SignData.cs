@@ -33,23 +33,23 @@ public class SignData : IData {
 
     //获取配置
     public List<Dictionary<CapitalType,int>> GetSignConfig() {
-         Dictionary<int, SignModel> t_stageConfig= ClassInstanceBase<XmlTool>.Instance.signConfig;
-        List<Dictionary<CapitalType, int>> stageAward = new List<Dictionary<CapitalType, int>>();
-        stageAward.Clear();
-        foreach (var item in t_stageConfig) {
+         Dictionary<int, SignModel> signConfig= ClassInstanceBase<XmlTool>.Instance.signConfig;
+        List<Dictionary<CapitalType, int>> signAwards = new List<Dictionary<CapitalType, int>>();
+        signAwards.Clear();
+        foreach (var item in signConfig) {
             string[] award = item.Value.Award.Split('|');
             int count = award.Length;
             Dictionary<CapitalType, int> itemAward = new Dictionary<CapitalType, int>();
-            foreach (var item1 in award) {
-                string[] item1Award = item1.Split('-');
-                CapitalType capitalType = (CapitalType) int.Parse(item1Award[0]);
-                int capitalCount = int.Parse( item1Award[1]);
+            foreach (var awardStr in award) {
+                string[] awardPair = awardStr.Split('-');
+                CapitalType capitalType = (CapitalType) int.Parse(awardPair[0]);
+                int capitalCount = int.Parse( awardPair[1]);
                 if (!itemAward.ContainsKey(capitalType)) {
                     itemAward.Add(capitalType, capitalCount);
                 }
             }
-            stageAward.Add(itemAward);
+            signAwards.Add(itemAward);
         }
-       return stageAward;
+       return signAwards;
     }
 }

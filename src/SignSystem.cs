@@ -8,8 +8,8 @@ public class SignSystem : ISystem {
     UIManager uiMng => UnityInstanceBase<GameFacade>.Instance.uiMng;
 
     public override void OnInit() {
-        bool isSignNewDay = GetSignData();
-        if (isSignNewDay == false) {
+        bool isSignedToday = IsSignedToday();
+        if (isSignedToday == false) {
             if (GetSignCount() == 7) {
                 ClearSignCount();
             }
@@ -23,8 +23,8 @@ public class SignSystem : ISystem {
     }
     //每日签到
     public bool SignClick() {
-        bool isSignNewDay = GetSignData();
-        if (isSignNewDay == true) {
+        bool isSignedToday = IsSignedToday();
+        if (isSignedToday == true) {
             MessageTool.ShowMessage("今天已经签到过了", ColorType.White, 0.5f, 1f);
             return false;
         } else {
@@ -46,19 +46,19 @@ public class SignSystem : ISystem {
         Dictionary<CapitalType, int> signAward = signConfig[signIndex - 1];
         foreach (var item in signAward) {
             CapitalType capitalType = item.Key;
-            int Cout = item.Value;
+            int count = item.Value;
             switch (capitalType) {
                 case CapitalType.Gold:
-                    PrefsTool.SetPlayerCapital(true,capitalType, Cout);
-                    MessageTool.ShowMessage("奖励金币X" + Cout, ColorType.Pink, 1.2f, 1.2f);
+                    PrefsTool.SetPlayerCapital(true,capitalType, count);
+                    MessageTool.ShowMessage("奖励金币X" + count, ColorType.Pink, 1.2f, 1.2f);
                     (uiMng.PushPanel(PanelType.RewardPanel) as RewardPanel)
-                        .SetShowMsg(Resources.Load<Sprite>("Icon/CapitalIcon/"    +   capitalType), Cout.ToString());
+                        .SetShowMsg(Resources.Load<Sprite>("Icon/CapitalIcon/"    +   capitalType), count.ToString());
                     break;
                 case CapitalType.Diamond:
-                    PrefsTool.SetPlayerCapital(true, capitalType, Cout);
-                    MessageTool.ShowMessage("奖励钻石X" + Cout, ColorType.Pink, 1.2f, 1.2f);
+                    PrefsTool.SetPlayerCapital(true, capitalType, count);
+                    MessageTool.ShowMessage("奖励钻石X" + count, ColorType.Pink, 1.2f, 1.2f);
                     (uiMng.PushPanel(PanelType.RewardPanel) as RewardPanel)
-                        .SetShowMsg(Resources.Load<Sprite>("Icon/CapitalIcon/" + capitalType), Cout.ToString());
+                        .SetShowMsg(Resources.Load<Sprite>("Icon/CapitalIcon/" + capitalType), count.ToString());
                     break;
                 case CapitalType.Coupon:
                     Debuger.LogWarning("没有"+capitalType+"奖励");
@@ -67,10 +67,10 @@ public class SignSystem : ISystem {
                     Debuger.LogWarning("没有" + capitalType + "奖励");
                     break;
                 case CapitalType.Exp:
-                    PrefsTool.SetPlayerExp(Cout);
-                    MessageTool.ShowMessage("奖励经验X" + Cout, ColorType.Pink, 1.2f, 1.2f);
+                    PrefsTool.SetPlayerExp(count);
+                    MessageTool.ShowMessage("奖励经验X" + count, ColorType.Pink, 1.2f, 1.2f);
                     (uiMng.PushPanel(PanelType.RewardPanel) as RewardPanel)
-                        .SetShowMsg(Resources.Load<Sprite>("Icon/CapitalIcon/" + capitalType), Cout.ToString());
+                        .SetShowMsg(Resources.Load<Sprite>("Icon/CapitalIcon/" + capitalType), count.ToString());
                     break;
             }
         }
@@ -90,9 +90,9 @@ public class SignSystem : ISystem {
         signData.SetSignData();
     }
     //获取签到数据
-    private bool GetSignData() {
-        string SignDate = signData.GetSignData();
-        if (DateTime.Now.Date.ToString() != SignDate|| SignDate== "NullData") {
+    private bool IsSignedToday() {
+        string signDate = signData.GetSignData();
+        if (DateTime.Now.Date.ToString() != signDate|| signDate== "NullData") {
             return false;
         } else {
             return true;

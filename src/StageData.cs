@@ -44,8 +44,8 @@ public class StageData : IData
         stagePassDic.Clear();
         for (int i = 1; i <= stageCount; i++)
         {
-            string Passmsg = GetStagePassMsg(i, userId);
-            string[] passSplit = Passmsg.Split('|');//时间|怪物数量|血量
+            string passMsg = GetStagePassMsg(i, userId);
+            string[] passSplit = passMsg.Split('|');//时间|怪物数量|血量
             int lockTime = int.Parse(passSplit[0]);
             int lockCount = int.Parse(passSplit[1]);
             int lockHp = int.Parse(passSplit[2]);
@@ -97,8 +97,8 @@ public class StageData : IData
     /// <returns></returns>
     private string GetStagePassMsg(int stageNum, int userId = 1001)
     {
-        string Passmsg = PrefsTool.GetStagePassMsg(stageNum, userId);
-        return Passmsg;
+        string passMsg = PrefsTool.GetStagePassMsg(stageNum, userId);
+        return passMsg;
     }
 
     /// <summary>
@@ -178,9 +178,9 @@ public class StageData : IData
         Dictionary<int, RoleGroupModel> groups = XmlTool.Instance.roleGroupConfig;
         foreach (KeyValuePair<int, StageModel> item in stages)
         {
-            string[] gstr = item.Value.RoleGroup.Split('|');
+            string[] groupIds = item.Value.RoleGroup.Split('|');
             List<int> intList = new List<int>();
-            foreach (string str in gstr)
+            foreach (string str in groupIds)
             {
                 intList.Add(int.Parse(str));
             }
@@ -188,19 +188,19 @@ public class StageData : IData
         }
         foreach (KeyValuePair<int, RoleGroupModel> item in groups)
         {
-            string[] grstr = item.Value.Group.Split('|');
-            Dictionary<int, int> ints = new Dictionary<int, int>();
-            foreach (string str in grstr)
+            string[] roleCounts = item.Value.Group.Split('|');
+            Dictionary<int, int> roleDic = new Dictionary<int, int>();
+            foreach (string str in roleCounts)
             {
-                string[] sstr = str.Split('-');
-                int r = int.Parse(sstr[0]);
-                int c = int.Parse(sstr[1]);
-                if (!ints.ContainsKey(r))
+                string[] roleCount = str.Split('-');
+                int roleId = int.Parse(roleCount[0]);
+                int count = int.Parse(roleCount[1]);
+                if (!roleDic.ContainsKey(roleId))
                 {
-                    ints.Add(r, c);
+                    roleDic.Add(roleId, count);
                 }
             }
-            stageDic.Add(item.Key, ints);
+            stageDic.Add(item.Key, roleDic);
         }
         foreach (int item in groupDic[stageId])
         {

@@ -213,44 +213,44 @@ public class StagePanel : BasePanel
     private int[] CalculateStageNum(int realNum)
     {
         //最后返回的数组
-        int tempA = 0;
-        int tempB = 0;
+        int pageNum = 0;
+        int cellNum = 0;
 
         if (realNum <= 8)
         {
-            tempA = 1;
-            tempB = realNum % 8;
+            pageNum = 1;
+            cellNum = realNum % 8;
 
             //判断关键处能整除8的时候 但是界面是处于下一页的 即上一页的8号
-            if (tempB == 0)
+            if (cellNum == 0)
             {
-                tempB = 8;
+                cellNum = 8;
             }
         }
         else if (8 < realNum && realNum <= 16)
         {
-            tempA = 2;
-            tempB = realNum % 8;
+            pageNum = 2;
+            cellNum = realNum % 8;
 
-            if (tempB == 0)
+            if (cellNum == 0)
             {
-                tempB = 8;
+                cellNum = 8;
             }
         }
         else if (16 < realNum && realNum <= stageCount)
         {
-            tempA = 3;
-            tempB = realNum % 8;
+            pageNum = 3;
+            cellNum = realNum % 8;
 
-            if (tempB == 0)
+            if (cellNum == 0)
             {
-                tempB = 8;
+                cellNum = 8;
             }
         }
 
         int[] result = new int[2];
-        result[0] = tempA;
-        result[1] = tempB;
+        result[0] = pageNum;
+        result[1] = cellNum;
 
         return result;
     }
@@ -311,9 +311,9 @@ public class StagePanel : BasePanel
         }
         //按|分开每组奖励，每组格式为 类型-数量
         string[] stageAwards = stageModel.AwardGroup.Split('|');
-        foreach (var aa in stageAwards)
+        foreach (var award in stageAwards)
         {
-            string[] groupAward = aa.Split('-');
+            string[] groupAward = award.Split('-');
             CapitalType type = (CapitalType)int.Parse(groupAward[0]);
             int capitalCount = int.Parse(groupAward[1]);
             //创建得到资金的Award

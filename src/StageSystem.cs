@@ -34,13 +34,13 @@ public class StageSystem : ISystem {
             return;
         }
         StageModel stageModel = this.stageData.GetStageMsg(stageId);
-        string[] aard=stageModel.AwardGroup.Split('|');
-        foreach (var item in aard) {
+        string[] awards=stageModel.AwardGroup.Split('|');
+        foreach (var item in awards) {
             string[]  itemArry= item.Split('-');
             CapitalType capitalType = (CapitalType)int.Parse(itemArry[0]);
-            int num = int.Parse(itemArry[1]);
+            int count = int.Parse(itemArry[1]);
             if (capitalType!= CapitalType.Exp) {
-                capitalData.SetPlayerCapital(true, capitalType, num);
+                capitalData.SetPlayerCapital(true, capitalType, count);
             }
         }
         this.stageData.SetStageAwardId(stageId,true);

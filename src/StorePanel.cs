@@ -139,7 +139,7 @@ public class StorePanel : BasePanel
 
         //得到已经解锁的数据 : 背包只放已解锁的 = 解锁了就会放到背包中
         int[] bagIds = bagData.GetBagEquipIds();
-        List<int> unableEquipIds = new List<int>(bagIds);
+        List<int> ownedEquipIds = new List<int>(bagIds);
 
         //遍历，并且克隆card
         foreach(var item in equipCfg)
@@ -155,14 +155,14 @@ public class StorePanel : BasePanel
                 //高科技类的装备
                 case EquipType.Big:
                     //判断背包中是否已经有了此装备，有了就不放在店铺中
-                    if (!unableEquipIds.Contains(item.Value.ID))
+                    if (!ownedEquipIds.Contains(item.Value.ID))
                     {
                         helpEquipCardClone(storeCard, equipContent, item.Value);
                     }
                     break;
                 case EquipType.Bomb:
                     //判断背包中是否已经有了此装备
-                    if (!unableEquipIds.Contains(item.Value.ID) && item.Value.EpuipId != 4001)
+                    if (!ownedEquipIds.Contains(item.Value.ID) && item.Value.EpuipId != 4001)
                     {
                         helpEquipCardClone(storeCard, equipContent, item.Value);
                     }
@@ -216,9 +216,9 @@ public class StorePanel : BasePanel
     {
         //克隆一份挂载脚本处理显示数据
         Transform clone = Instantiate<Transform>(card);
-        PayCard storeCard = clone.gameObject.AddComponent<PayCard>();
-        storeCard.storePanel = this;
-        storeCard.payCardModel = payCardModel;
+        PayCard payCard = clone.gameObject.AddComponent<PayCard>();
+        payCard.storePanel = this;
+        payCard.payCardModel = payCardModel;
 
         //设置父物体
         clone.SetParent(content);

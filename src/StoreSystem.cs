@@ -38,16 +38,16 @@ public class StoreSystem : ISystem {
             bagData.SetBagEquipIds(equipId);
             return true;
         } else {
-            string caStr=String.Empty;
+            string capitalName=String.Empty;
             switch (capitalType) {
                 case CapitalType.Gold:
-                    caStr = "金币";
+                    capitalName = "金币";
                     break;
                 case CapitalType.Diamond:
-                    caStr = "钻石";
+                    capitalName = "钻石";
                     break;
             }
-            MessageTool.ShowMessage("您的"+caStr+"不足", ColorType.White, 0.5f,1f);
+            MessageTool.ShowMessage("您的"+capitalName+"不足", ColorType.White, 0.5f,1f);
             return false;
         }
     }

@@ -176,22 +176,22 @@ public class TaskPanel : BasePanel
             //显示Group中的award
             string[] awards = taskModel.AwardGroup.Split('|');
             //遍历
-            foreach (string item2 in awards)
+            foreach (string awardStr in awards)
             {
-                string[] awardMsg = item2.Split('-');
+                string[] awardMsg = awardStr.Split('-');
                 CapitalType type = (CapitalType)int.Parse(awardMsg[0]);
                 int count = int.Parse(awardMsg[1]);
                 //克隆
-                Transform clone2 = Instantiate<Transform>(taskAward);
+                Transform awardClone = Instantiate<Transform>(taskAward);
                 //赋值
                 //Icon
-                clone2.Find("Icon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Icon/CapitalIcon/" + type);
-                clone2.Find("Count").GetComponent<Text>().text = "X" + count;
-                clone2.SetParent(clone.Find("Content"));
-                clone2.gameObject.SetActive(true);
+                awardClone.Find("Icon").GetComponent<Image>().sprite = Resources.Load<Sprite>("Icon/CapitalIcon/" + type);
+                awardClone.Find("Count").GetComponent<Text>().text = "X" + count;
+                awardClone.SetParent(clone.Find("Content"));
+                awardClone.gameObject.SetActive(true);
 
                 //获取细节
-                clone2.name = type.ToString();
+                awardClone.name = type.ToString();
             }
 
             //设置关系

@@ -42,15 +42,15 @@ public class TaskSystem : ISystem {
     }
     public void TaskCast(Player _player) {
         CheckClear();
-        int[] TaskIds = taskData.GetTaskIds();
+        int[] taskIds = taskData.GetTaskIds();
         var taskConfig =taskData.GetTaskConfig();
         var taskDataMap = taskData.GetAllTaskData();
-        if (TaskIds==null) {
+        if (taskIds==null) {
             Debuger.LogWarning("我是空的---TaskIds");
         } else {
-            Debuger.LogWarning("TaskId:" + TaskIds);
+            Debuger.LogWarning("TaskId:" + taskIds);
         }
-        foreach (var taskId in TaskIds) {
+        foreach (var taskId in taskIds) {
             TaskModel taskModel = taskConfig[taskId];
             switch (taskModel.TaskType) {
                 case TaskType.None:
@@ -61,14 +61,14 @@ public class TaskSystem : ISystem {
                     EquipType lockEquip = (EquipType)taskModel.LockEquip;
                     int completeCount = taskDataMap[taskId][1];
                     if (lockEquip == EquipType.Role) {
-                        int killedNum1 = 0;
-                        var killedDicT = _player.MkilledDic;
+                        int killedNum = 0;
+                        var killedDic = _player.MkilledDic;
 
-                        if (killedDicT.ContainsKey(lockRole)) {
-                            foreach (var item in killedDicT[lockRole].Keys) {
-                                killedNum1 += killedDicT[lockRole][item];
+                        if (killedDic.ContainsKey(lockRole)) {
+                            foreach (var item in killedDic[lockRole].Keys) {
+                                killedNum += killedDic[lockRole][item];
                             }
-                            completeCount += killedNum1;
+                            completeCount += killedNum;
                             if (taskConfig[taskId].LockCount <= completeCount) {
                                 SetTaskMsg(taskId, true, completeCount);
                                 TaskAwardPlayer(taskId);
@@ -77,13 +77,13 @@ public class TaskSystem : ISystem {
                             }
                         }
                     } else {
-                        var killedDicT = _player.MkilledDic;
-                        if (killedDicT.ContainsKey(lockRole)) {
-                            int killedNum1 = 0;
-                            if (killedDicT[lockRole].ContainsKey(lockEquip)) {
-                                killedNum1 = killedDicT[lockRole][lockEquip];
+                        var killedDic = _player.MkilledDic;
+                        if (killedDic.ContainsKey(lockRole)) {
+                            int killedNum = 0;
+                            if (killedDic[lockRole].ContainsKey(lockEquip)) {
+                                killedNum = killedDic[lockRole][lockEquip];
                             }
-                            completeCount += killedNum1;
+                            completeCount += killedNum;
                             if (taskConfig[taskId].LockCount <= completeCount) {
                                 SetTaskMsg(taskId, true, completeCount);
                                 TaskAwardPlayer(taskId);
@@ -113,15 +113,15 @@ public class TaskSystem : ISystem {
             return;
         }
         TaskModel taskMsg = taskData.GetTaskConfig(taskId);
-        string[] aard=taskMsg.AwardGroup.Split('|');
-        foreach (var item in aard) {
+        string[] awards=taskMsg.AwardGroup.Split('|');
+        foreach (var item in awards) {
             string[]  itemArry= item.Split('-');
             CapitalType capitalType = (CapitalType)int.Parse(itemArry[0]);
-            int num = int.Parse(itemArry[1]);
+            int count = int.Parse(itemArry[1]);
             if (capitalType!= CapitalType.Exp) {
-                capitalData.SetPlayerCapital(true, capitalType, num);
+                capitalData.SetPlayerCapital(true, capitalType, count);
             } else {
-                gradeSystem.CalculateGrade(num);
+                gradeSystem.CalculateGrade(count);
             }
         }
         taskData.SetTaskAwardId(taskId,true);

@@ -13,7 +13,7 @@ public class VectorTool {
     private static float screenY = Screen.height / 2f;
     private static float canvasScale = 0;
 
-    public static Vector3 WordToScreen(Vector3 vec) {
+    public static Vector3 WorldToScreen(Vector3 vec) {
         // 0 means the scale has not been looked up yet. The lookup needs an object named "Canvas"
         // in the scene.
         if (canvasScale == 0) {
