@@ -140,10 +140,8 @@ public class AdvertTool : UnityInstanceBase<AdvertTool>
     /// </summary>
     public void WatchAdvert()
     {
-        AndroidJavaClass jc = null;
-        AndroidJavaObject obj = null;
-        jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        obj = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject obj = jc.GetStatic<AndroidJavaObject>("currentActivity");
         obj.CallStatic("WacthAD");
     }
 

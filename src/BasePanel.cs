@@ -33,9 +33,9 @@ public class BasePanel : MonoBehaviour
 
 	public virtual void EnterAnim()
 	{
-		float time = 1.02f;
+		float scale = 1.02f;
 		transform.localScale = Vector3.one;
-		transform.DOScale(Vector3.one * time, 0.1f).OnComplete(() =>
+		transform.DOScale(Vector3.one * scale, 0.1f).OnComplete(() =>
 		{
 			transform.DOScale(Vector3.one, 0.1f);
 		});
@@ -43,8 +43,7 @@ public class BasePanel : MonoBehaviour
 
 	public virtual void HideAnim()
 	{
-		float time = 0;
-		transform.DOScale(Vector3.zero * time, 0.1f);
+		transform.DOScale(Vector3.zero, 0.1f);
 	}
 
 }

@@ -289,8 +289,7 @@ public class BattleSystem : ISystem
         Debuger.LogWarning("-------------****【无尽模式 循环克隆 数量OK可以克隆】****-------------------");
         //重新开始的波次链结束时会再加一个重复计时
         UnityInstanceBase<TimerTool>.Instance.Remove(endLessRepeat);
-        int everyIndex = length;
-        waveCount = everyIndex = everyIndex - 1;
+        waveCount = length - 1;
         RoleClone(waveCount);
         UnityInstanceBase<TimerTool>.Instance.Invoke(waveTime, () =>
         {

@@ -124,8 +124,7 @@ public class CastPanel : BasePanel
             DebugTool.Debuger.LogWarning("显示血量限定通过");
             hpBool = true;
         }
-        int killCount = 0;
-        killCount = _player.MkillCount;
+        int killCount = _player.MkillCount;
         if (killCount>=lockCount)
         {
             DebugTool.Debuger.LogWarning("显示击杀数限定通过");
@@ -159,7 +158,7 @@ public class CastPanel : BasePanel
             }   
         }
 
-        TimerTool.Instance.Invoke((doTweenTime+0.2f),(() =>
+        TimerTool.Instance.Invoke(doTweenTime+0.2f, () =>
         {
             MainBtn.onClick.AddListener(MainBtnClick);
             ContinueBtn.onClick.AddListener(ContinueBtnClick);
@@ -178,12 +177,12 @@ public class CastPanel : BasePanel
             taskSystem.TaskCast(_player);
             
             GameFacade.Instance.PauseGame();
-        }));
+        });
     }
 
     private void PushRewardPanel(int stageId)
     {
-        bool isGetReward = (stageData.GetStageAwardId(stageId, 1001) == "1") ? true : false;
+        bool isGetReward = stageData.GetStageAwardId(stageId, 1001) == "1";
         if (isGetReward)
         {
             return;

@@ -61,9 +61,7 @@ public class CharacterManager : IManager
 
 			if (currRoleTDic.ContainsKey(type))
 			{
-				int count = currRoleTDic[type];
-				count--;
-				currRoleTDic[type] = count;
+				currRoleTDic[type]--;
 			}
 
 			chaDic.Remove(globalId);

@@ -58,7 +58,7 @@ public class GameFacade : UnityInstanceBase<GameFacade>
 			return;
 		}
 		
-		PlayerPrefs.SetString("IsGive","true");
+		PlayerPrefs.SetString(key,"true");
 		
 		dataMng.bagData.SetBagEquipIds(3);
 		dataMng.bagData.SetDressEquipId(3);

@@ -71,7 +71,7 @@ public class GameManager : IManager
 		// the background, and vibrates once at start.
 		Application.targetFrameRate = 120;
 		QualitySettings.shadowDistance = 120;
-		Screen.sleepTimeout = (int) SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Application.runInBackground = true;
 		Handheld.Vibrate(); 
 	}

@@ -16,13 +16,11 @@ public class GradeSystem : ISystem {
 	}
     //获取玩家的等级
     public int GetPlayerGrade() {
-        int grade = PrefsTool.GetPlayerGrade(1001);
-        return grade;
+        return PrefsTool.GetPlayerGrade(1001);
     }
     //获取玩家的经验
     public int GetPlayerExp() {
-        int exp = PrefsTool.GetPlayerExp(1001);
-        return exp;
+        return PrefsTool.GetPlayerExp(1001);
     }
     //添加经验后计算升级
     public void CalculateGrade(int exp) {

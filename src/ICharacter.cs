@@ -374,12 +374,10 @@ public class ICharacter : MonoBehaviour
                 Attacker.MkilledDic.Add(CurrAttr.RoleType, ballDic);
             }
             else {
-                if (!(Attacker.MkilledDic[CurrAttr.RoleType] == null)) {
+                if (Attacker.MkilledDic[CurrAttr.RoleType] != null) {
                     Dictionary<EquipType, int> ballDic = Attacker.MkilledDic[CurrAttr.RoleType];
                     if (ballDic.ContainsKey(AttackerBallType)) {
-                        int killedCount = ballDic[AttackerBallType];
-                        killedCount++;
-                        ballDic[AttackerBallType] = killedCount;
+                        ballDic[AttackerBallType]++;
                     }
                     else
                     {

@@ -130,8 +130,7 @@ public class Move : FSMState
 
         if (!isFristInit)
         {
-            NavMeshAgent nma = fsm._character.gameObject.AddComponent<NavMeshAgent>();
-            fsm._character.navAgent = nma;
+            fsm._character.navAgent = fsm._character.gameObject.AddComponent<NavMeshAgent>();
             fsm._character.navAgent.speed = fsm._character.RoleModel.MoveSpeed;
             fsm._character.navAgent.baseOffset = 0.4f;
             //设置避让

@@ -495,7 +495,7 @@ public class Player : ICharacter
 
     private Vector3 HitValue()
     {
-        Vector3 v = Vector3.one;
+        Vector3 v;
         // Casts from the screen centre up to 300 units; with no hit the method returns the point
         // 300 units along the ray.
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(screenX/2, screenY/2));//屏幕射线到地面的射线
@@ -515,7 +515,6 @@ public class Player : ICharacter
     /// </summary>
     private Vector3 RayValue()
     {
-        Vector3 v = Vector3.one;
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(screenX / 2, screenY / 2));//屏幕射线到地面的射线
         return ray.direction;
     }

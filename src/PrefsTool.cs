@@ -308,7 +308,7 @@ public class PrefsTool {
             PlayerPrefs.SetInt(stageKey, 0);
         }
 
-        return PlayerPrefs.GetInt(stageKey);;
+        return PlayerPrefs.GetInt(stageKey);
     }
 
     /// <summary>
@@ -603,7 +603,7 @@ public class PrefsTool {
     /// </summary>
     public static void SetAdvertData(string data, int userId = 1001) {
         var advertKey = "User" + userId + "AdvertData";
-        PlayerPrefs.SetString(advertKey, data.ToString());
+        PlayerPrefs.SetString(advertKey, data);
     }
 
     public static string GetAdvertData(int userId = 1001) {

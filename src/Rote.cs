@@ -35,7 +35,7 @@ public class Rote : FSMState
         {
             return;
         }
-        tween = ShortcutExtensions.DOLookAt(fsm._character.transform, playerTran.position, roteTime, DG.Tweening.AxisConstraint.None).OnComplete(() =>
+        tween = fsm._character.transform.DOLookAt(playerTran.position, roteTime, AxisConstraint.None).OnComplete(() =>
           {
               isRoteOver = true;
               tween = null;

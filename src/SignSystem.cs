@@ -77,8 +77,7 @@ public class SignSystem : ISystem {
     }
     //获取签到次数
     private int GetSignCount() {
-        int signCount=signData.GetSignCount();
-        return signCount;
+        return signData.GetSignCount();
     }
     //清除签到次数
     private void ClearSignCount() {

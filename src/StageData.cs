@@ -97,8 +97,7 @@ public class StageData : IData
     /// <returns></returns>
     private string GetStagePassMsg(int stageNum, int userId = 1001)
     {
-        string passMsg = PrefsTool.GetStagePassMsg(stageNum, userId);
-        return passMsg;
+        return PrefsTool.GetStagePassMsg(stageNum, userId);
     }
 
     /// <summary>
@@ -226,8 +225,7 @@ public class StageData : IData
                 RoleModel roleConfig = roleData.GetRoleConfig(need.Key);
                 if (needDic.ContainsKey(roleConfig.RoleType))
                 {
-                    int num = needDic[roleConfig.RoleType];
-                    needDic[roleConfig.RoleType] = num + need.Value;
+                    needDic[roleConfig.RoleType] += need.Value;
                 }
                 else
                 {

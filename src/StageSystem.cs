@@ -20,16 +20,16 @@ public class StageSystem : ISystem {
 	}
     //设置关卡通关数据
     public void SetStagePassMsg(int stageNum,bool timeBool,bool countBool,bool hpBool,int userId=1001) {
-        int timePass = timeBool == true ? 1 : 0;
-        int hpPass = hpBool == true ? 1 : 0;
-        int killCountPass = countBool == true ? 1 : 0;
+        int timePass = timeBool ? 1 : 0;
+        int hpPass = hpBool ? 1 : 0;
+        int killCountPass = countBool ? 1 : 0;
         stageData.SetStagePassMsg(stageNum, timePass, killCountPass, hpPass);
         StageAwardPlayer(ClassInstanceBase<MediaTool>.Instance.ID);       
     }
     //奖励玩家
     private void StageAwardPlayer( int stageId) {
         //查询奖励是否被领取
-        bool isAward = stageData.GetStageAwardId(stageId) == "1" ? true : false;
+        bool isAward = stageData.GetStageAwardId(stageId) == "1";
         if (isAward) {
             return;
         }

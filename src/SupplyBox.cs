@@ -54,36 +54,31 @@ public class SupplyBox : MonoBehaviour {
     }
     //奖励玩家
     private void AwardPlayer(EquipType equipType) {
-        var battlePanel = uiMng.GetPanel<BattlePanel>(PanelType.BattlePanel) as BattlePanel;
+        var battlePanel = uiMng.GetPanel<BattlePanel>(PanelType.BattlePanel);
         switch (supplyModel.SupplyType) {
             case SupplyType.Ball:
                 switch (equipType) {
                     case EquipType.Big:
                         player.CurBigBCap += supplyModel.Value;
-                        var msg1 = "奖励子弹" + supplyModel.Value;
-                        battlePanel.SetAwardTxt(msg1);
+                        battlePanel.SetAwardTxt("奖励子弹" + supplyModel.Value);
                         break;
                     case EquipType.Bomb:
                         player.CurBombBCap += supplyModel.Value;
-                        var msg2 = "奖励子弹" + supplyModel.Value;
-                        battlePanel.SetAwardTxt(msg2);
+                        battlePanel.SetAwardTxt("奖励子弹" + supplyModel.Value);
                         break;
                 }
                 break;
             case SupplyType.Hp:
                 player.CurrAttr.Hp += supplyModel.Value;
-                var msg3 = "增加血量" + supplyModel.Value;
-                battlePanel.SetAwardTxt(msg3);
+                battlePanel.SetAwardTxt("增加血量" + supplyModel.Value);
                 break;
             case SupplyType.Def:
                 player.CurrAttr.PhyDef += supplyModel.Value;
-                var msg4 = "增加防御" + supplyModel.Value;
-                battlePanel.SetAwardTxt(msg4);
+                battlePanel.SetAwardTxt("增加防御" + supplyModel.Value);
                 break;
             case SupplyType.Atk:
                 player.CurrAttr.PhyAtk += supplyModel.Value;
-                var msg5 = "增加攻击" + supplyModel.Value;
-                battlePanel.SetAwardTxt(msg5);
+                battlePanel.SetAwardTxt("增加攻击" + supplyModel.Value);
                 break;
         }
     }

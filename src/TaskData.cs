@@ -149,8 +149,7 @@ public class TaskData : IData
     /// <returns></returns>
     public Dictionary<int, TaskModel> GetTaskConfig()
     {
-        Dictionary<int, TaskModel> dic = XmlTool.Instance.taskConfig;
-        return dic;
+        return XmlTool.Instance.taskConfig;
     }
 
     /// <summary>
@@ -160,8 +159,7 @@ public class TaskData : IData
     /// <returns></returns>
     public TaskModel GetTaskConfig(int taskId)
     {
-        Dictionary<int, TaskModel> dic = XmlTool.Instance.taskConfig;
-        return dic[taskId];
+        return XmlTool.Instance.taskConfig[taskId];
     }
 
 

@@ -144,7 +144,7 @@ public class TaskPanel : BasePanel
                 Debuger.LogWarning("aaa" + taskCfg[item].Name);
             }
             TaskModel taskModel = taskCfg[item];           
-            bool isPass = allTaskData[item][0] == 0 ? false : true;
+            bool isPass = allTaskData[item][0] != 0;
             int currentCount = allTaskData[item][1];
             if(item == 1)
             {
@@ -170,7 +170,7 @@ public class TaskPanel : BasePanel
             else
             {
                 //显示进度条
-                clone.Find("Progress/Back/Fill").GetComponent<Image>().fillAmount = (float)currentCount / (float)taskModel.LockCount;
+                clone.Find("Progress/Back/Fill").GetComponent<Image>().fillAmount = (float)currentCount / taskModel.LockCount;
             }
 
             //显示Group中的award

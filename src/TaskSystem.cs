@@ -108,7 +108,7 @@ public class TaskSystem : ISystem {
     }
     private void TaskAwardPlayer(int taskId) {
         //查询奖励是否被领取
-        bool isAward = taskData.GetTaskAwardId(taskId) == "1" ? true : false;
+        bool isAward = taskData.GetTaskAwardId(taskId) == "1";
         if (isAward) {
             return;
         }
