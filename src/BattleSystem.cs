@@ -274,7 +274,7 @@ public class BattleSystem : ISystem
     void CancleEndlessWave(int length, int waveCount)
     {
         int sceneIndex = SceneManager.GetActiveScene().buildIndex;
-        if (sceneIndex != 3)
+        if (sceneIndex != (int)SceneType.BattleScene)
         {
             UnityInstanceBase<TimerTool>.Instance.Remove(endLessRepeat);
             return;

@@ -18,7 +18,7 @@ public class CharacterSystem : ISystem {
     //创建Role
 	public GameObject CreateRole(int roleId) {
 		int sceneIndex = SceneManager.GetActiveScene().buildIndex;
-		if (sceneIndex != 3) {
+		if (sceneIndex != (int)SceneType.BattleScene) {
 			return null;
 		}
 		RoleModel roleModel = roleData.GetRoleConfig(roleId);
