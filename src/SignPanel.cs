@@ -86,7 +86,7 @@ public class SignPanel : BasePanel
 
     private void ShowSignAwardInit()
     {
-        Transform tem = transform.Find("Root/SignGroup/SignAward");
+        Transform awardTemplate = transform.Find("Root/SignGroup/SignAward");
         var signAward = signData.GetSignConfig();
         int count = 1;
         foreach (var item in signAward)
@@ -95,7 +95,7 @@ public class SignPanel : BasePanel
             {
                 CapitalType type = key;
                 int capitalCount = item[key];
-                Transform awardIcon = Instantiate(tem);
+                Transform awardIcon = Instantiate(awardTemplate);
                 awardIcon.transform.Find("Icon").GetComponent<Image>().sprite
                     =Resources.Load<Sprite>("Icon/CapitalIcon/"+type);
                 awardIcon.transform.Find("Count").GetComponent<Text>().text = "X"+capitalCount.ToString();
